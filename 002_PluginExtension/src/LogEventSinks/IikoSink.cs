@@ -1,0 +1,46 @@
+using System;
+using Serilog.Core;
+using Serilog.Events;
+
+namespace Plugin.Extension.LogEventSinks
+{
+    public class IikoSink : ILogEventSink
+    {
+        private readonly IFormatProvider _formatProvider;
+
+        public IikoSink(IFormatProvider formatProvider)
+        {
+            _formatProvider = formatProvider;
+        }
+
+        /// <summary>
+        /// Error events go to the host error log, with the exception when one is attached.
+        /// Information goes to the info log. Every other level, Verbose, Debug and Fatal included,
+        /// falls through to the warning log.
+        /// </summary>
+        public void Emit(LogEvent logEvent)
+        {
+            // A null format provider renders the message with the current culture.
+            var message = logEvent.RenderMessage(_formatProvider);
+            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            {
+                Resto.Front.Api.PluginContext.Log.Error(message, logEvent.Exception);
+                return;
+            }
+
+            if (logEvent.Level == LogEventLevel.Error)
+            {
+                Resto.Front.Api.PluginContext.Log.Error(message);
+                return;
+            }
+
+            if (logEvent.Level == LogEventLevel.Information)
+            {
+                Resto.Front.Api.PluginContext.Log.Info(message);
+                return;
+            }
+
+            Resto.Front.Api.PluginContext.Log.Warn(message);
+        }
+    }
+}
