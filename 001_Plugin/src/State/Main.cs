@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+
+namespace Plugin.State
+{
+    public static class Main
+    {
+        public static void Run(Stack<IDisposable> subscriptions)
+        {
+            PluginContext.Log.Information("State module started.");
+        }
+
+        // The logger is not there when the start failed before Initialize.
+        public static void Stop()
+        {
+            PluginContext.Log?.Information("State module stopped.");
+        }
+    }
+}
