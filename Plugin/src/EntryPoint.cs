@@ -56,7 +56,7 @@ namespace Plugin
             {
                 // Logged at Warning so that it passes MinimumEventLevel and reaches Sentry as an
                 // event, not only as a breadcrumb.
-                Log.Warning("Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}", ProjectName, EntryPoint.@ReleaseVersion, "official");
+                Log.Warning("Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}", ProjectName, ReleaseVersion, "official");
             }
             catch (Exception e)
             {
@@ -77,7 +77,7 @@ namespace Plugin
             Log.Logger = new LoggerConfiguration()
                 .Enrich.WithProperty("ProjectName", ProjectName)
                 .Enrich.WithProperty("SourceName", "plugin")
-                .Enrich.WithProperty("ReleaseVersion", @ReleaseVersion)
+                .Enrich.WithProperty("ReleaseVersion", ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", "official")
                 .WriteTo.Sentry(item =>
                 {
@@ -86,14 +86,14 @@ namespace Plugin
                     item.StackTraceMode = StackTraceMode.Enhanced;
                     item.MaxBreadcrumbs = 300;
                     item.Environment = "official";
-                    item.Release = @ReleaseVersion;
+                    item.Release = ReleaseVersion;
                     // Information and above become breadcrumbs, holding at most the last 300.
                     // Warning and above are sent as events.
                     item.MinimumBreadcrumbLevel = LogEventLevel.Information;
                     item.MinimumEventLevel = LogEventLevel.Warning;
                     item.DefaultTags.Add("ProjectName", ProjectName);
                     item.DefaultTags.Add("SourceName", "plugin");
-                    item.DefaultTags.Add("ReleaseVersion", @ReleaseVersion);
+                    item.DefaultTags.Add("ReleaseVersion", ReleaseVersion);
                     item.DefaultTags.Add("ReleaseType", "official");
                     // This queries the host during logger setup. If it throws, Log.Logger stays
                     // unset and the whole startup falls into the catch.
