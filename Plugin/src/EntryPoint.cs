@@ -79,42 +79,42 @@ namespace Plugin
                 .Enrich.WithProperty("SourceName", "plugin")
                 .Enrich.WithProperty("ReleaseVersion", ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", "official")
-                .WriteTo.Sentry(item =>
+                .WriteTo.Sentry(options =>
                 {
-                    item.Dsn = "https://PUBLIC_KEY@sentry.example/49";
-                    item.SendDefaultPii = true;
-                    item.StackTraceMode = StackTraceMode.Enhanced;
-                    item.MaxBreadcrumbs = 300;
-                    item.Environment = "official";
-                    item.Release = ReleaseVersion;
+                    options.Dsn = "https://PUBLIC_KEY@sentry.example/49";
+                    options.SendDefaultPii = true;
+                    options.StackTraceMode = StackTraceMode.Enhanced;
+                    options.MaxBreadcrumbs = 300;
+                    options.Environment = "official";
+                    options.Release = ReleaseVersion;
                     // Information and above become breadcrumbs, holding at most the last 300.
                     // Warning and above are sent as events.
-                    item.MinimumBreadcrumbLevel = LogEventLevel.Information;
-                    item.MinimumEventLevel = LogEventLevel.Warning;
-                    item.DefaultTags.Add("ProjectName", ProjectName);
-                    item.DefaultTags.Add("SourceName", "plugin");
-                    item.DefaultTags.Add("ReleaseVersion", ReleaseVersion);
-                    item.DefaultTags.Add("ReleaseType", "official");
+                    options.MinimumBreadcrumbLevel = LogEventLevel.Information;
+                    options.MinimumEventLevel = LogEventLevel.Warning;
+                    options.DefaultTags.Add("ProjectName", ProjectName);
+                    options.DefaultTags.Add("SourceName", "plugin");
+                    options.DefaultTags.Add("ReleaseVersion", ReleaseVersion);
+                    options.DefaultTags.Add("ReleaseType", "official");
                     // This queries the host during logger setup. If it throws, Log.Logger stays
                     // unset and the whole startup falls into the catch.
-                    AddIikoTags(item);
+                    AddIikoTags(options);
                 })
                 .WriteTo.IikoSink()
                 .CreateLogger();
         }
 
-        private static void AddIikoTags(SentrySerilogOptions item)
+        private static void AddIikoTags(SentrySerilogOptions options)
         {
             var hostAgentId = PluginContext.Operations.GetHostAgentId();
-            item.DefaultTags.Add("HostAgentId", hostAgentId.ToString());
+            options.DefaultTags.Add("HostAgentId", hostAgentId.ToString());
 
             var hostTerminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", hostTerminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", hostTerminal.Name);
+            options.DefaultTags.Add("TerminalId", hostTerminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", hostTerminal.Name);
 
             var hostRestaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", hostRestaurant.Name);
-            item.DefaultTags.Add("DepartmentCode", hostRestaurant.DepartmentCode);
+            options.DefaultTags.Add("RestaurantName", hostRestaurant.Name);
+            options.DefaultTags.Add("DepartmentCode", hostRestaurant.DepartmentCode);
         }
 
         public void Dispose()
