@@ -14,7 +14,7 @@ using System.Runtime.InteropServices;
 namespace Plugin
 {
     [PluginLicenseModuleId(21016318)]
-	public sealed class EntryPoint : IFrontPlugin
+    public sealed class EntryPoint : IFrontPlugin
     {
         private readonly Stack<IDisposable> subscriptions;
 
@@ -174,7 +174,7 @@ namespace Plugin
             // Flushed after every stop step, so errors logged while stopping are still delivered.
             // Only the host log is used after this.
             Log.CloseAndFlush();
-            
+
             PluginContext.Log.Info("Plugin stopped.");
         }
     }
